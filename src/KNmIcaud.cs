@@ -141,22 +141,22 @@ namespace KNmIcaudBD
 
         public object AS_DataRequest(string ProviderName, object Data)
         {
-            object[] data_in;
-            // Any non-DBNull value must already be object[], or the cast throws
-            // InvalidCastException. That exception is caught by the general catch below and
-            // reported as a COMException.
-            if (!(Data is DBNull))
-            {
-                data_in = (object[])Data;
-            }
-            else
-            {
-                data_in = new object[1];
-                data_in[0] = "";
-            }
+            object[] data_in = null;
 
             try
             {
+                // Any non-DBNull value must already be object[], or the cast throws
+                // InvalidCastException. That exception is caught by the general catch below and
+                // reported as a COMException.
+                if (!(Data is DBNull))
+                {
+                    data_in = (object[])Data;
+                }
+                else
+                {
+                    data_in = new object[1];
+                    data_in[0] = "";
+                }
                 return com.AS_DataRequest(ProviderName, data_in);
             }
             catch (System.ServiceModel.FaultException exc)
