@@ -1,8 +1,11 @@
-// Stand-in for the application server: Mono's WCF ignores [ServiceKnownType], so the stand-in
-// reads and writes each operation's message itself, with object[] as a known type. Each call
-// received is printed here, with its input.
+// Stand-in for the application server: mends what Mono's WCF does not do for the net10.0 client.
+// Mono ignores [ServiceKnownType], so the stand-in reads and writes each operation's message
+// itself, with object[] as a known type; each call received is printed here, with its input.
+// Mono's own fault for an exception in an operation cannot be written and carries no RelatesTo,
+// so the client would wait until its timeout: Fallas writes the fault instead.
 using System;
 using System.Runtime.Serialization;
+using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
@@ -90,6 +93,24 @@ namespace AppServer
                     Serializador(cuerpo.Parts[i]).WriteObject(writer, parameters[i]);
                 }
                 writer.WriteEndElement();
+            }
+        }
+    }
+
+    public class Fallas : IErrorHandler
+    {
+        public bool HandleError(Exception error)
+        {
+            return false;
+        }
+
+        public void ProvideFault(Exception error, MessageVersion version, ref Message fault)
+        {
+            fault = Message.CreateMessage(version, MessageFault.CreateFault(FaultCode.CreateSenderFaultCode(null), error.Message), null);
+            OperationContext contexto = OperationContext.Current;
+            if (contexto != null)
+            {
+                fault.Headers.RelatesTo = contexto.IncomingMessageHeaders.MessageId;
             }
         }
     }

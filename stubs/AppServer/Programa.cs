@@ -3,6 +3,7 @@
 using System;
 using System.ServiceModel;
 using System.ServiceModel.Description;
+using System.ServiceModel.Dispatcher;
 using System.Threading;
 using KNmIcaudBD.ServiceReference;
 
@@ -19,6 +20,10 @@ namespace AppServer
                 operacion.Behaviors.Add(new Formato());
             }
             host.Open();
+            foreach (ChannelDispatcher dispatcher in host.ChannelDispatchers)
+            {
+                dispatcher.ErrorHandlers.Add(new Fallas());
+            }
             Console.WriteLine("Escuchando en " + endpoint.Address);
             Thread.Sleep(Timeout.Infinite);
         }
