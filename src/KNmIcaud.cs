@@ -12,10 +12,10 @@ namespace KNmIcaudBD
     /// COM-visible wrapper that forwards every call to one WCF session channel held in com.
     /// Set_Appserver must run before any other member, because com stays null until then.
     /// ProgramLogin should follow it, since reconnection replays the login data that ProgramLogin
-    /// stores. Only AS_ApplyUpdates, AS_GetRecords and EjecutarSQL retry on both a dropped
-    /// connection and a timeout. AS_DataRequest, AS_GetProviderNames, AS_GetParams and
-    /// AS_RowRequest retry only on a dropped connection. Every other member turns both cases into a
-    /// COMException.
+    /// stores. Only AS_GetRecords retries on both a dropped connection and a timeout.
+    /// AS_ApplyUpdates, EjecutarSQL, AS_DataRequest, AS_GetProviderNames, AS_GetParams and
+    /// AS_RowRequest retry only on a dropped connection, since the server may already have run a
+    /// call whose answer timed out. Every other member turns both cases into a COMException.
     /// </summary>
     [Guid("DA91C1EC-23EB-4584-BB95-7E16666C2D5E")]
     [ComVisible(true)]
@@ -76,10 +76,7 @@ namespace KNmIcaudBD
 
             catch (TimeoutException excTime)
             {
-                InicializaServer();
-                object respuesta = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (respuesta == null) { return DBNull.Value; }
-                return respuesta;
+                throw new System.Runtime.InteropServices.COMException(excTime.GetType().FullName + Message);
             }
             catch (Exception exc)
             {
@@ -551,12 +548,7 @@ namespace KNmIcaudBD
 
             catch (TimeoutException excTime)
             {
-                InicializaServer();
-                object[] data_in = (object[])pDataIN;
-                object[] data_out;
-                int respuesta = com.EjecutarSQL(data_in, out data_out, out pStError);
-                pDataOUT = data_out;
-                return respuesta;
+                throw new System.Runtime.InteropServices.COMException(excTime.GetType().FullName + "  " + Message);
             }
             catch (Exception exc)
             {

@@ -1,5 +1,7 @@
 using System;
+using System.Reflection;
 using System.Runtime.InteropServices;
+using System.ServiceModel;
 using Xunit;
 
 namespace KNmIcaudBD.Tests
@@ -28,6 +30,28 @@ namespace KNmIcaudBD.Tests
                 Assert.Equal(0, cliente.ProgramLogin(new object[] { "ana" }, out salida, out error));
             }
             return cliente;
+        }
+
+        /// <summary>
+        /// Runs the call against a paused server with a two-second operation timeout on the
+        /// client's channel in place of its one-minute default, and returns what it throws. The
+        /// server is then restarted: once resumed, Mono stalls new sessions for a minute after it
+        /// fails to answer the call on the dropped connection.
+        /// </summary>
+        private Exception TiempoAgotado(KNmIcaud cliente, Action llamada)
+        {
+            object canal = typeof(KNmIcaud).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cliente);
+            ((IContextChannel)canal).OperationTimeout = TimeSpan.FromSeconds(2);
+            servidor.Pausar();
+            try
+            {
+                return Record.Exception(llamada);
+            }
+            finally
+            {
+                servidor.Detener();
+                servidor.Iniciar();
+            }
         }
 
         [Fact]
@@ -115,6 +139,12 @@ namespace KNmIcaudBD.Tests
                 Assert.Equal(1, cliente.EjecutarSQL(new object[] { "SELECT COD_EMPR FROM GN_EMPRE" }, out salida, out error));
                 Assert.Equal(new object[] { "SELECT COD_EMPR FROM GN_EMPRE" }, (object[])salida);
                 Assert.Equal("", error);
+
+                // The server may already have run a statement whose answer timed out, so it is
+                // reported and not sent again.
+                Exception exc = TiempoAgotado(cliente, () => cliente.EjecutarSQL(new object[] { "UPDATE GN_EMPRE SET NOM_EMPR = 'A'" }, out salida, out error));
+                Assert.IsType<COMException>(exc);
+                Assert.EndsWith(Inactividad, exc.Message);
             }
         }
 
@@ -157,6 +187,12 @@ namespace KNmIcaudBD.Tests
                     Assert.Equal(new object[] { new object[] { "1", "ana" } }, (object[])registros);
                     Assert.Equal("", parametros);
                 }
+
+                // The server may already have applied a delta whose answer timed out, so it is
+                // reported and not sent again.
+                Exception exc = TiempoAgotado(cliente, () => cliente.AS_ApplyUpdates("clientes", new object[] { "2", "eva" }, 0, out errores, ref owner));
+                Assert.IsType<COMException>(exc);
+                Assert.EndsWith(Inactividad, exc.Message);
             }
         }
 

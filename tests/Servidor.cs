@@ -50,6 +50,14 @@ namespace KNmIcaudBD.Tests
             proceso.WaitForExit();
         }
 
+        /// <summary>
+        /// Stops the server process with SIGSTOP, so that calls wait unanswered until Detener.
+        /// </summary>
+        public void Pausar()
+        {
+            Process.Start("kill", "-STOP " + proceso.Id).WaitForExit();
+        }
+
         public void Dispose()
         {
             Detener();
