@@ -299,7 +299,8 @@ namespace KNmIcaudBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
-            // Creates a new channel without closing the previous one.
+            // The previous channel is aborted, not closed, since it may be faulted or broken.
+            if (com != null) { ((IClientChannel)com).Abort(); }
             com = new ServiceWrapper<ServiceReference.IKNmIcaudWCF>(valueA, valueB).Channel;
         }
 
