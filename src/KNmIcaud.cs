@@ -4,8 +4,6 @@ using System.ServiceModel;
 using Midas;
 using System.Runtime.InteropServices;
 
-using System.Security.Cryptography;
-
 namespace KNmIcaudBD
 {
     /// <summary>
