@@ -313,8 +313,8 @@ namespace KNmIcaudBD
         {
             try
             {
-                //Invocar el m?todo utilizando los datos de entrada y guardando los datos de
-                //salida enviados en la referencia a "data_out", y de igual modo con el c?digo
+                //Invocar el método utilizando los datos de entrada y guardando los datos de
+                //salida enviados en la referencia a "data_out", y de igual modo con el código
                 //de error.
                 g_data_in = p_data_in;
                 object[] data_in = (object[])p_data_in;
