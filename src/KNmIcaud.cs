@@ -90,9 +90,7 @@ namespace KNmIcaudBD
             if (CommandText == null) { CommandText = ""; }
             if (Params is DBNull) { Params = ""; }
             object[] data_in;
-            // The DBNull test can never be true here, because DBNull is not object[]. Only the
-            // array test decides the branch.
-            if (Params is object[] && !(Params is DBNull))
+            if (Params is object[])
             {
                 data_in = (object[])Params;
             }
